@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using ConfigHost;
 using Infragistics.Win.UltraWinEditors;
 using Xunit;
 

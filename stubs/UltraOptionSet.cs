@@ -10,7 +10,6 @@ namespace Infragistics.Win.UltraWinEditors
     {
         private const int ItemHeight = 20;
         private readonly List<RadioButton> buttons = new List<RadioButton>();
-        private int itemSpacingVertical;
         private object value;
 
         public UltraOptionSet()
@@ -24,11 +23,7 @@ namespace Infragistics.Win.UltraWinEditors
 
         public UIElementBorderStyle BorderStyle { get; set; }
 
-        public int ItemSpacingVertical
-        {
-            get { return itemSpacingVertical; }
-            set { itemSpacingVertical = value; LayoutItems(); }
-        }
+        public int ItemSpacingVertical { get; set; }
 
         /// <summary>
         /// The DataValue of the chosen item; null while nothing is chosen. Setting it chooses the item whose DataValue equals it.
@@ -71,21 +66,15 @@ namespace Infragistics.Win.UltraWinEditors
                 buttons.Add(button);
                 Controls.Add(button);
             }
-            LayoutItems();
-        }
-
-        private void LayoutItems()
-        {
-            for (int i = 0; i < buttons.Count; i++)
-            {
-                buttons[i].SetBounds(4, 4 + i * (ItemHeight + itemSpacingVertical), Width - 8, ItemHeight);
-            }
         }
 
         protected override void OnLayout(LayoutEventArgs levent)
         {
             base.OnLayout(levent);
-            LayoutItems();
+            for (int i = 0; i < buttons.Count; i++)
+            {
+                buttons[i].SetBounds(4, 4 + i * (ItemHeight + ItemSpacingVertical), Width - 8, ItemHeight);
+            }
         }
 
         protected override void OnPaint(PaintEventArgs e)

@@ -386,8 +386,7 @@ namespace ConfigHost
             if (drs.Length > 0)
             {
                 drs[0]["HostName"] = UTELanHostName.Text;
-                // This throws if no option is selected, because Value is then null.
-                if (UOSServerType.Value.ToString() == "Lan")
+                if (Convert.ToString(UOSServerType.Value) == "Lan")
                 {
                     drs[0]["IsActive"] = "1";
                 }
@@ -402,7 +401,7 @@ namespace ConfigHost
             if (drs.Length > 0)
             {
                 drs[0]["HostName"] = UTEInternetHostName.Text;
-                if (UOSServerType.Value.ToString() == "Internet")
+                if (Convert.ToString(UOSServerType.Value) == "Internet")
                 {
                     drs[0]["IsActive"] = "1";
                 }
@@ -417,7 +416,7 @@ namespace ConfigHost
             if (drs.Length > 0)
             {
                 drs[0]["HostName"] = UTEInternetHost2Name.Text;
-                if (UOSServerType.Value.ToString() == "Internet2")
+                if (Convert.ToString(UOSServerType.Value) == "Internet2")
                 {
                     drs[0]["IsActive"] = "1";
                 }
@@ -437,6 +436,11 @@ namespace ConfigHost
             if (!System.IO.File.Exists(configFile))
             {
                 MessageBox.Show("未找到配置文件！");
+                return;
+            }
+            if (!dsParms.Tables.Contains("Hosts"))
+            {
+                MessageBox.Show("读取配置信息出错！");
                 return;
             }
 
@@ -466,9 +470,7 @@ namespace ConfigHost
             doc.XmlResolver = null;
             doc.Load(startfile);
             XmlNodeList nodes = doc.DocumentElement.ChildNodes;
-            // The foreach casts every child to XmlElement, so a comment or text node directly
-            // under the root throws InvalidCastException.
-            foreach (XmlElement node in nodes)
+            foreach (XmlNode node in nodes)
             {
                 if (node.Name.ToLower() == "appfoldername")
                 {
@@ -493,7 +495,7 @@ namespace ConfigHost
             doc.XmlResolver = null;
             doc.Load(configFile);
             XmlNodeList nodes = doc.DocumentElement.ChildNodes;
-            foreach (XmlElement node in nodes)
+            foreach (XmlNode node in nodes)
             {
                 if (node.Name.ToLower() == "appsettings")
                 {
@@ -520,7 +522,7 @@ namespace ConfigHost
             doc.XmlResolver = null;
             doc.Load(configFile);
             XmlNodeList nodes = doc.DocumentElement.ChildNodes;
-            foreach (XmlElement node in nodes)
+            foreach (XmlNode node in nodes)
             {
                 if (node.Name.ToLower() == "appsettings")
                 {
@@ -541,7 +543,7 @@ namespace ConfigHost
         private void UBTest_Click(object sender, System.EventArgs e)
         {
             string host = "";
-            switch (UOSServerType.Value.ToString())
+            switch (Convert.ToString(UOSServerType.Value))
             {
                 case "Lan":
                     host = UTELanHostName.Text;
@@ -552,25 +554,33 @@ namespace ConfigHost
                 case "Internet2":
                     host = UTEInternetHost2Name.Text;
                     break;
-                // This fallback is used when the option set holds a value other than the three
-                // item values.
+                // This fallback is used when the option set holds no value or a value other than
+                // the three item values.
                 default:
                     host = "localhost";
                     break ; 
             }
 
-            // This calls the static overload with the path passed in explicitly, so a failed load
-            // or a missing key surfaces here as an exception or as an empty string.
+            if (!System.IO.File.Exists(configFile))
+            {
+                MessageBox.Show("未找到配置文件！");
+                return;
+            }
             string uriString = GetAppConfigValue(configFile,c_ServiceUriKey);
+            if (uriString == "")
+            {
+                MessageBox.Show("缺少配置项" + c_ServiceUriKey + " !");
+                return;
+            }
             int startIndex = uriString.IndexOf("://") + 3;
             int endIndex = uriString.IndexOf(":",startIndex);
             if(endIndex == -1)
                 endIndex = uriString.IndexOf("/",startIndex);
+            if(endIndex == -1)
+                endIndex = uriString.Length;
             string replaceTo = uriString.Substring(startIndex,endIndex - startIndex);
 
-            // Replace swaps every occurrence of the old host text, so if that text also appears in
-            // the path it is changed there too.
-            uriString=uriString.Replace(replaceTo,host);
+            uriString=uriString.Remove(startIndex,replaceTo.Length).Insert(startIndex,host);
             // The URI is handed to the shell, which opens it with the default handler (normally
             // the browser), so the test is a visual check of the service page.
             System.Diagnostics.Process.Start(uriString);
@@ -596,7 +606,7 @@ namespace ConfigHost
                 doc.XmlResolver = null;
                 doc.Load(configFile);
                 XmlNodeList nodes = doc.DocumentElement.ChildNodes;
-                foreach (XmlElement node in nodes)
+                foreach (XmlNode node in nodes)
                 {
                     if (node.Name.ToLower() == "appsettings")
                     {

@@ -33,8 +33,7 @@ namespace ConfigHost.Tests
                 + "<Hosts><HostType>Internet2</HostType><HostName>internet2.test</HostName><IsActive>0</IsActive></Hosts>"
                 + "</NewDataSet>");
             Directory.CreateDirectory(clientDir);
-            File.WriteAllText(Path.Combine(clientDir, "WinUI.exe.config"), "<configuration><appSettings>"
-                + "<add key=\"WinUI.WebService.Service\" value=\"" + ServiceUri + "\" /></appSettings></configuration>");
+            WriteServiceUri(ServiceUri);
             frmConfigHost.StartupPath = clientDir;
             messageCloser.Interval = 100;
             messageCloser.Tick += delegate
@@ -88,6 +87,52 @@ namespace ConfigHost.Tests
             return (UltraOptionSet)form.Controls["UOSServerType"];
         }
 
+        private void MarkNoHostActive()
+        {
+            File.WriteAllText(hostsFile, File.ReadAllText(hostsFile).Replace("<IsActive>1<", "<IsActive>0<"));
+        }
+
+        private void WriteServiceUri(string uri)
+        {
+            File.WriteAllText(Path.Combine(clientDir, "WinUI.exe.config"), "<configuration><appSettings>"
+                + "<add key=\"WinUI.WebService.Service\" value=\"" + uri + "\" /></appSettings></configuration>");
+        }
+
+        /// <summary>
+        /// Presses Test with the given choice (null: none) and checks the URI that the shell was handed. Mono
+        /// runs the URI text as a program path relative to the working directory (see README), so an
+        /// executable placed there records the exact URI.
+        /// </summary>
+        private void AssertTestOpens(object choice, string expectedUri)
+        {
+            string opener = Path.Combine(Environment.CurrentDirectory, expectedUri.Replace("//", "/"));
+            string opened = Path.Combine(clientDir, "opened.txt");
+            File.Delete(opened);
+            Directory.CreateDirectory(Path.GetDirectoryName(opener));
+            File.WriteAllText(opener, "#!/bin/sh\necho \"$0\" > '" + opened + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
+            try
+            {
+                using (frmConfigHost form = Open())
+                {
+                    if (choice != null)
+                    {
+                        ServerType(form).Value = choice;
+                    }
+                    Click(form, "UBTest");
+                }
+                for (int i = 0; i < 50 && !File.Exists(opened); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.Equal(Path.Combine(Environment.CurrentDirectory, expectedUri), File.ReadAllText(opened).Trim());
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(Environment.CurrentDirectory, "http:"), true);
+            }
+        }
+
         [Fact]
         public void LoadShowsHostsAndSelectsActiveOne()
         {
@@ -102,13 +147,17 @@ namespace ConfigHost.Tests
         }
 
         [Fact]
-        public void LoadWithoutHostListReportsError()
+        public void WithoutHostListLoadReportsErrorAndSaveIsRefused()
         {
             File.Delete(hostsFile);
-            using (Open())
+            using (frmConfigHost form = Open())
             {
                 Assert.StartsWith("读取配置信息出错！", Assert.Single(messages));
+                messages.Clear();
+                Click(form, "UBSave");
             }
+            Assert.Equal(new[] { "读取配置信息出错！" }, messages);
+            Assert.False(File.Exists(hostsFile));
         }
 
         [Fact]
@@ -126,10 +175,17 @@ namespace ConfigHost.Tests
             System.Data.DataRowCollection rows = saved.Tables["Hosts"].Rows;
             Assert.Equal("new-lan.test", rows[0]["HostName"]);
             Assert.Equal(new[] { "1", "0", "0" }, new[] { rows[0]["IsActive"], rows[1]["IsActive"], rows[2]["IsActive"] });
+
+            MarkNoHostActive();
+            using (frmConfigHost form = Open())
+            {
+                Click(form, "UBSave");
+            }
+            Assert.Equal(new[] { "保存成功！", "保存成功！" }, messages);
         }
 
         [Fact]
-        public void SaveIsRefusedWithoutClientConfig()
+        public void SaveAndTestAreRefusedWithoutClientConfig()
         {
             File.Delete(Path.Combine(clientDir, "WinUI.exe.config"));
             string before = File.ReadAllText(hostsFile);
@@ -138,8 +194,9 @@ namespace ConfigHost.Tests
                 form.Controls["UTELanHostName"].Text = "new-lan.test";
                 messages.Clear();
                 Click(form, "UBSave");
+                Click(form, "UBTest");
             }
-            Assert.Equal(new[] { "未找到配置文件！" }, messages);
+            Assert.Equal(new[] { "未找到配置文件！", "未找到配置文件！" }, messages);
             Assert.Equal(before, File.ReadAllText(hostsFile));
         }
 
@@ -157,36 +214,21 @@ namespace ConfigHost.Tests
             Assert.Equal(new[] { "保存成功！" }, messages);
         }
 
-        /// <summary>
-        /// Mono runs the URI text as a program path relative to the working directory (see README), so an
-        /// executable placed there records the exact URI that the shell was handed.
-        /// </summary>
         [Fact]
         public void TestOpensServiceUriOnChosenHost()
         {
-            string expected = Path.Combine(Environment.CurrentDirectory, "http://internet2.test:8080/WebService/Service.asmx");
-            string opener = Path.Combine(Environment.CurrentDirectory, "http:/internet2.test:8080/WebService/Service.asmx");
-            string opened = Path.Combine(clientDir, "opened.txt");
-            Directory.CreateDirectory(Path.GetDirectoryName(opener));
-            File.WriteAllText(opener, "#!/bin/sh\necho \"$0\" > '" + opened + "'\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
-            try
+            AssertTestOpens("Internet2", "http://internet2.test:8080/WebService/Service.asmx");
+            WriteServiceUri("http://svc.test");
+            AssertTestOpens("Internet2", "http://internet2.test");
+            MarkNoHostActive();
+            AssertTestOpens(null, "http://localhost");
+
+            WriteServiceUri("");
+            using (frmConfigHost form = Open())
             {
-                using (frmConfigHost form = Open())
-                {
-                    ServerType(form).Value = "Internet2";
-                    Click(form, "UBTest");
-                }
-                for (int i = 0; i < 50 && !File.Exists(opened); i++)
-                {
-                    Thread.Sleep(100);
-                }
-                Assert.Equal(expected, File.ReadAllText(opened).Trim());
+                Click(form, "UBTest");
             }
-            finally
-            {
-                Directory.Delete(Path.Combine(Environment.CurrentDirectory, "http:"), true);
-            }
+            Assert.Equal(new[] { "缺少配置项WinUI.WebService.Service !" }, messages);
         }
 
         [Fact]
@@ -203,6 +245,8 @@ namespace ConfigHost.Tests
             string config = Path.Combine(clientDir, "WinUI.exe.config");
             Assert.Equal(ServiceUri, frmConfigHost.GetAppConfigValue(config, "WinUI.WebService.Service"));
             Assert.Equal("", frmConfigHost.GetAppConfigValue(config, "Absent"));
+            File.WriteAllText(config, "<configuration><!-- client --><appSettings><add key=\"k\" value=\"v\" /></appSettings></configuration>");
+            Assert.Equal("v", frmConfigHost.GetAppConfigValue(config, "k"));
         }
     }
 }

@@ -578,9 +578,8 @@ namespace ConfigHost
                 endIndex = uriString.IndexOf("/",startIndex);
             if(endIndex == -1)
                 endIndex = uriString.Length;
-            string replaceTo = uriString.Substring(startIndex,endIndex - startIndex);
 
-            uriString=uriString.Remove(startIndex,replaceTo.Length).Insert(startIndex,host);
+            uriString=uriString.Remove(startIndex,endIndex - startIndex).Insert(startIndex,host);
             // The URI is handed to the shell, which opens it with the default handler (normally
             // the browser), so the test is a visual check of the service page.
             System.Diagnostics.Process.Start(uriString);
